@@ -50,9 +50,13 @@ public class cosmeticHandler : MonoBehaviour
         // Loaded in show mode too, so the preview shows what the player has equipped.
         activeCosmetics = System.Array.ConvertAll<string, int>(PlayerPrefs.GetString("activeCosmetics", string.Join(",", activeCosmetics)).Split(','), int.Parse);
         updateGraphics(bID);
-        // Only the cosmetic in slot 0 is reapplied on load; the other slots stay as saved but
-        // their objects are not switched on.
-        updateCosmetics(activeCosmetics[0]);
+        foreach(int ID in activeCosmetics)
+        {
+            if(ID != -1)
+            {
+                cosmetics[ID].SetActive(true);
+            }
+        }
         money = PlayerPrefs.GetInt("money", 0);
         moneyText.text = money.ToString() + " $";
     }

@@ -46,9 +46,7 @@ public class playerRecordButtons : MonoBehaviour
     {
         if(recording)
         {
-            // Time is scaled by timeStep, so frame advances by timeStep per second, not one per
-            // timeStep seconds; with 0.1 it reaches 600 only after 6000 seconds.
-            time += Time.deltaTime * timeStep;
+            time += Time.deltaTime / timeStep;
             int frame = Mathf.RoundToInt(Mathf.Floor(time));
 
             // Frames past maxLen are skipped, so arrays are never indexed out of range while
@@ -72,9 +70,7 @@ public class playerRecordButtons : MonoBehaviour
         }
         if(playing)
         {
-            // Shares time and lastTime with recording, so both running at once advances time twice
-            // per update.
-            time += Time.deltaTime * timeStep;
+            time += Time.deltaTime / timeStep;
             int frame = Mathf.RoundToInt(Mathf.Floor(time));
 
             if(frame <= maxLen)
@@ -99,6 +95,7 @@ public class playerRecordButtons : MonoBehaviour
     {
         time = 0;
         recording = true;
+        playing = false;
 
         // The start pose is captured here so startPlaying can restore the same position before
         // replaying inputs.
@@ -110,6 +107,7 @@ public class playerRecordButtons : MonoBehaviour
     {
         time = 0;
         playing = true;
+        recording = false;
         playerController.transform.position = startPos;
         playerController.transform.rotation = startRot;
     }
