@@ -67,6 +67,7 @@ public static class Program
             + " | texts: " + string.Join(", ", texts.Select(t => t.gameObject.name + " " + t.text))
             + " | rider: " + (rider.gameObject.activeInHierarchy ? "" : "hidden ") + rider.transform.position + " speed " + rider.curSpeed.ToString("F1")
             + " trick " + animator.GetInteger("trick") + (animator.GetBool("grounded") ? " grounded" : " air") + (animator.GetBool("dead") ? " dead" : "") + (rider.isGrinding ? " grinding" : "")
+            + " keys" + (rider.keyW ? " W" : "") + (rider.keyA ? " A" : "") + (rider.keyS ? " S" : "") + (rider.keyD ? " D" : "") + (rider.keyJump ? " Jump" : "") + (rider.keyGrind ? " Grind" : "")
             + " | cosmetics: " + string.Join(" ", find("wardrobe").GetComponent<cosmeticHandler>().cosmetics.Where(c => c.activeSelf).Select(c => c.name))
             + " | board: " + find("board").GetComponent<Renderer>().materials[2].name
             + " | camera: " + find("mainCamera").transform.position
