@@ -71,6 +71,6 @@ public static class Program
             + " | cosmetics: " + string.Join(" ", find("wardrobe").GetComponent<cosmeticHandler>().cosmetics.Where(c => c.activeSelf).Select(c => c.name))
             + " | board: " + find("board").GetComponent<Renderer>().materials[2].name
             + " | camera: " + find("mainCamera").transform.position
-            + " | effect: " + (Engine.screen == null ? "none" : Engine.screen.material.name);
+            + " | effect: " + (Engine.screen?.material?.name ?? "none");
     }
 }

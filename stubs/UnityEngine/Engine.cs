@@ -24,15 +24,17 @@ namespace UnityEngine
             {
                 call(behaviour, "Update");
             }
+            RenderTexture picture = new RenderTexture();
             foreach(MonoBehaviour behaviour in behaviours())
             {
                 if(method(behaviour, "OnRenderImage") != null)
                 {
                     RenderTexture destination = new RenderTexture();
-                    call(behaviour, "OnRenderImage", screen ?? new RenderTexture(), destination);
-                    screen = destination;
+                    call(behaviour, "OnRenderImage", picture, destination);
+                    picture = destination;
                 }
             }
+            screen = picture;
             SceneManager.loadPending();
         }
 
