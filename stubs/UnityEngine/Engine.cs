@@ -79,6 +79,7 @@ namespace UnityEngine
         // Bodies fall, move by their velocity and stop on the top face of a box they move down through.
         static void physicsStep()
         {
+            IEnumerable<Collider> boxes = colliders();
             foreach(GameObject o in objects.Where(o => o.activeInHierarchy).ToList())
             {
                 Rigidbody body = o.GetComponent<Rigidbody>();
@@ -89,7 +90,7 @@ namespace UnityEngine
                 body.velocity += Physics.gravity * Time.deltaTime;
                 Vector3 from = body.position;
                 Vector3 to = from + body.velocity * Time.deltaTime;
-                foreach(Collider collider in colliders())
+                foreach(Collider collider in boxes)
                 {
                     Vector3 centre = collider.transform.position;
                     float top = centre.y + collider.size.y / 2;
