@@ -116,7 +116,6 @@ public class cosmeticHandler : MonoBehaviour
             // least three materials.
             b[2] = graphics[i];
             board.GetComponent<Renderer>().materials = b;
-            PlayerPrefs.SetInt("bID", i);
             bID = i;
             if(!forShow)
             {

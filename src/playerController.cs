@@ -146,8 +146,7 @@ public class playerController : MonoBehaviour
         Vector3 headLookRelative = transform.position - rigidbody.velocity;
 
         Debug.Log(rigidbody.velocity.magnitude);
-        // Clamp is given min 2 and max 1, so the result is always 1.
-        float headMulti = Mathf.Clamp(rigidbody.velocity.magnitude/5, 2, 1);
+        float headMulti = Mathf.Clamp(rigidbody.velocity.magnitude/5, 1, 2);
         headLookRelative *= headMulti;
 
         if((Vector3.SignedAngle(rigidbody.velocity, dir * transform.forward, transform.up) * dir) > 0)
@@ -255,8 +254,12 @@ public class playerController : MonoBehaviour
                 
                 timeInAir = 0;
 
-                // Air trick points are only banked on a clean landing; dying before this discards
+                // Air trick points are only banked on a clean landing; a landing that kills discards
                 // them.
+                if(dead)
+                {
+                    scoreToAdd = 0;
+                }
                 combineScore();
 
                 landed = true;
@@ -444,12 +447,12 @@ public class playerController : MonoBehaviour
         }
         } else 
         {
-            // Walking mode: W/S move along the facing's x, jump/grind along y and D/A along z,
+            // Walking mode: W/S move along the facing, D/A sideways to it and jump/grind along y,
             // each scaled by speed.
             rigidbody.velocity  = new Vector3(
-            transform.forward.x * (boolToInt(keyW) - boolToInt(keyS)), 
+            transform.forward.x * (boolToInt(keyW) - boolToInt(keyS)) + transform.forward.z * (boolToInt(keyD) - boolToInt(keyA)), 
             transform.forward.y * (boolToInt(keyJump) - boolToInt(keyGrind)),
-            transform.forward.z * (boolToInt(keyD) - boolToInt(keyA)))
+            transform.forward.z * (boolToInt(keyW) - boolToInt(keyS)) - transform.forward.x * (boolToInt(keyD) - boolToInt(keyA)))
             * curSpeed * Time.deltaTime;
         }
 

@@ -29,9 +29,12 @@ public class playerGrindScript : MonoBehaviour
 
     void FixedUpdate()
     {
-        // The nearest rail is picked every step, even mid-grind, so the rail in use can change
-        // while grinding.
-        nearestRail();
+        // The nearest rail is picked only while not grinding, so the rail in use stays until the
+        // grind ends.
+        if(!isGrinding)
+        {
+            nearestRail();
+        }
         railHandler.active = true;
         if(isGrinding)
         {

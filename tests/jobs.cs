@@ -125,6 +125,9 @@ public class jobs : scene
         grind();
         Assert.True(rider.isGrinding);
         Assert.Same(pgs.rails[0], pgs.railHandler);
+        rider.transform.position = new Vector3(3, 0.3f, rider.transform.position.z);
+        run("1");
+        Assert.Same(pgs.rails[0], pgs.railHandler);
         for(int i = 0; i < 500 && rider.isGrinding; i++)
         {
             run("1");
