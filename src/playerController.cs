@@ -489,7 +489,7 @@ public class playerController : MonoBehaviour
             }
             else
             {
-                rigidbody.AddForce((((jumpStrength * jumpChargeCur))) * Vector3.up, ForceMode.VelocityChange);  
+                rigidbody.AddForce((jumpStrength * jumpChargeCur) * Vector3.up, ForceMode.VelocityChange);  
             }
             animator.SetBool("jumping", true);
             jumping = true;
@@ -596,27 +596,25 @@ public class playerController : MonoBehaviour
 
     public void releaseButton(int num)
     {
-        bool unpressed = false;
-        
         if(num == 0)
         {
-            keyW = unpressed;
+            keyW = false;
         }
         if(num == 1)
         {
-            keyA = unpressed;
+            keyA = false;
         }
         if(num == 2)
         {
-            keyS = unpressed;
+            keyS = false;
         }
         if(num == 3)
         {
-            keyD = unpressed;
+            keyD = false;
         }
         if(num == 4)
         {
-            keyJump = unpressed;
+            keyJump = false;
         }
         if(num == 5)
         {
