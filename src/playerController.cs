@@ -316,16 +316,16 @@ public class playerController : MonoBehaviour
                 int trickButNet = 0;
 
                     // Last queued input, so holding a key adds it once rather than every frame.
-                    int addHere = 0;
+                    int lastQueued = 0;
 
                     if(trickQueue.Count > 0)
                     {
-                        addHere = trickQueue[trickQueue.Count - 1];
+                        lastQueued = trickQueue[trickQueue.Count - 1];
                     }
 
                 if(keyA)
                 {
-                    if(addHere != 1)
+                    if(lastQueued != 1)
                     {
                     trickQueue.Add(1);   
                     }
@@ -333,7 +333,7 @@ public class playerController : MonoBehaviour
 
                 if(keyD)
                 {
-                    if(addHere != 2)
+                    if(lastQueued != 2)
                     {
                     trickQueue.Add(2); 
                     }
@@ -341,7 +341,7 @@ public class playerController : MonoBehaviour
 
                 if(keyS)
                 {
-                    if(addHere != 3)
+                    if(lastQueued != 3)
                     {
                         trickQueue.Add(3); 
                     }
@@ -349,7 +349,7 @@ public class playerController : MonoBehaviour
 
                 if(keyW)
                 {
-                    if(addHere != 4)
+                    if(lastQueued != 4)
                     {
                         trickQueue.Add(4); 
                     }
