@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class jobs : scene
+public class gameplay : scene
 {
     [Fact]
     public void aRoundStartsWithTheMobileControlsOnlyOnTouch()
